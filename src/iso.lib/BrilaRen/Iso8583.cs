@@ -83,9 +83,9 @@ namespace BrilaRen
 				{
 				  bits = bits + (de[i] != null? "1": "0");
 				}
-			   string bits2 = BinaryStringToHexString("1" + bits);
-				bits2 = bits2.PadLeft(2 * 16, '0');
-				de[1] = bits2;
+			   string bitmap = BinaryStringToHexString("1" + bits);
+				bitmap = bitmap.PadLeft(2 * 16, '0');
+				de[1] = bitmap;
 				for (int i = 0; i <= 128; i++)
 				{
 				  if (de[i] != null)
@@ -93,25 +93,25 @@ namespace BrilaRen
 							if (_deVarLen[i] < 1)
 							{
 							  string resField;
-							  string feno;
+							  string padded;
 							  if (_deFixLen[i] < 0)
 							  {
-									feno = de[i].PadRight(Math.Abs(_deFixLen[i]), ' ');
-									resField = feno.Substring(0, Math.Abs(_deFixLen[i]));
+									padded = de[i].PadRight(Math.Abs(_deFixLen[i]), ' ');
+									resField = padded.Substring(0, Math.Abs(_deFixLen[i]));
 							  }
 							  else
 							  {
-									feno = de[i].PadLeft(_deFixLen[i], '0');
-									resField = feno.Substring(feno.Length - Math.Abs(_deFixLen[i]), Math.Abs(_deFixLen[i]));
+									padded = de[i].PadLeft(_deFixLen[i], '0');
+									resField = padded.Substring(padded.Length - Math.Abs(_deFixLen[i]), Math.Abs(_deFixLen[i]));
 							  }
 
 							  result = result + resField;
 							}
 							else
 							{
-							  string L = de[i].Length.ToString();
-							  string Llength = L.PadLeft(_deVarLen[i], '0');
-							  result = result + Llength + de[i];
+							  string valueLength = de[i].Length.ToString();
+							  string lengthPrefix = valueLength.PadLeft(_deVarLen[i], '0');
+							  result = result + lengthPrefix + de[i];
 							}
 					  }
 				}
@@ -746,25 +746,25 @@ namespace BrilaRen
             }
             string strOut = string.Empty;
 
-            string bits2 = string.Format("{0:X1}",Convert.ToInt64(bits,2));
-            bits2 = bits2.PadLeft(2 * 16, '0');
-            de[1] = bits2;
+            string bitmap = string.Format("{0:X1}",Convert.ToInt64(bits,2));
+            bitmap = bitmap.PadLeft(2 * 16, '0');
+            de[1] = bitmap;
 				for (var i = 0; i <= 64; i++)
 				{
 					 if (de[i] != null)
 					 {
 						string resField;
-						string feno;
+						string padded;
 
 						if (_deFixLen127[i] < 0)
 						{
-							feno = de[i].PadRight(Math.Abs(_deFixLen127[i]), ' ');
-							resField = feno.Substring(0, Math.Abs(_deFixLen127[i]));
+							padded = de[i].PadRight(Math.Abs(_deFixLen127[i]), ' ');
+							resField = padded.Substring(0, Math.Abs(_deFixLen127[i]));
 						}
 						else
 						{
-							feno = de[i].PadLeft(_deFixLen127[i], '0');
-							resField = feno.Substring(feno.Length - Math.Abs(_deFixLen127[i]), Math.Abs(_deFixLen127[i]));
+							padded = de[i].PadLeft(_deFixLen127[i], '0');
+							resField = padded.Substring(padded.Length - Math.Abs(_deFixLen127[i]), Math.Abs(_deFixLen127[i]));
 						}
 
 						strOut = strOut + resField;
