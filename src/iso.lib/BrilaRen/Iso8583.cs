@@ -473,17 +473,11 @@ namespace BrilaRen
                 
 		            fieldOffset = fieldOffset + fieldLength;
 		            j = 2;
-		            var m = BitConverter.ToString(isOmsg.SubArray(fieldOffset, j)); ;
-		            m = m.Replace("-", string.Empty);
-		            fieldLength = Convert.ToInt16(m);
+		            fieldLength = Convert.ToInt16(BitConverter.ToString(isOmsg.SubArray(fieldOffset, j)).Replace("-", string.Empty));
 
 		            fieldOffset = fieldOffset + j;
                     // will enter byte length instead of Length of the field with decode
-		            var offset = fieldOffset;
-		            var len = fieldLength;
-
-		            var sudStr = isOmsg.SubArray(offset, len);
-		            field[i] = BitConverter.ToString(sudStr).Replace("-", string.Empty);
+		            field[i] = BitConverter.ToString(isOmsg.SubArray(fieldOffset, fieldLength)).Replace("-", string.Empty);
 		        }
 
 		        i = 111;
@@ -491,17 +485,11 @@ namespace BrilaRen
 		        {
 		            fieldOffset = fieldOffset + fieldLength;
 		            j = 2;
-		            var m = BitConverter.ToString(isOmsg.SubArray(fieldOffset, j));
-		            m = m.Replace("-", string.Empty);
-		            fieldLength = Convert.ToInt16(m);
+		            fieldLength = Convert.ToInt16(BitConverter.ToString(isOmsg.SubArray(fieldOffset, j)).Replace("-", string.Empty));
 
 		            fieldOffset = fieldOffset + j;
                     // will enter byte length instead of Length of the field with decode
-		            var offset = fieldOffset;
-		            var len = fieldLength;
-
-		            var sudStr = isOmsg.SubArray(offset, len);
-		            field[i] = BitConverter.ToString(sudStr).Replace("-", string.Empty);
+		            field[i] = BitConverter.ToString(isOmsg.SubArray(fieldOffset, fieldLength)).Replace("-", string.Empty);
 		        }
 
 		        i = 112;
@@ -517,17 +505,11 @@ namespace BrilaRen
 		        {
 		            fieldOffset = fieldOffset + fieldLength;
 		            j = 2;
-		            var m = BitConverter.ToString(isOmsg.SubArray(fieldOffset, j));
-		            m = m.Replace("-", string.Empty);
-		            fieldLength = Convert.ToInt16(m);
+		            fieldLength = Convert.ToInt16(BitConverter.ToString(isOmsg.SubArray(fieldOffset, j)).Replace("-", string.Empty));
 
 		            fieldOffset = fieldOffset + j;
                     // will enter byte length instead of Length of the field with decode
-		            var offset = fieldOffset;
-		            var len = fieldLength;
-
-		            var sudStr = isOmsg.SubArray(offset, len);
-		            field[i] = BitConverter.ToString(sudStr).Replace("-", string.Empty);
+		            field[i] = BitConverter.ToString(isOmsg.SubArray(fieldOffset, fieldLength)).Replace("-", string.Empty);
 		        }
 
 		        i = 114;
@@ -573,17 +555,11 @@ namespace BrilaRen
 		        {
 		            fieldOffset = fieldOffset + fieldLength;
 		            j = 2;
-		            var m = BitConverter.ToString(isOmsg.SubArray(fieldOffset, j));
-		            m = m.Replace("-", string.Empty);
-		            fieldLength = Convert.ToInt16(m);
+		            fieldLength = Convert.ToInt16(BitConverter.ToString(isOmsg.SubArray(fieldOffset, j)).Replace("-", string.Empty));
 
 		            fieldOffset = fieldOffset + j;
                     // will enter byte length instead of Length of the field with decode
-		            var offset = fieldOffset;
-		            var len = fieldLength;
-
-		            var sudStr = isOmsg.SubArray(offset, len);
-		            field[i] = BitConverter.ToString(sudStr).Replace("-", string.Empty);
+		            field[i] = BitConverter.ToString(isOmsg.SubArray(fieldOffset, fieldLength)).Replace("-", string.Empty);
 		        }
 
 		        i = 119;
