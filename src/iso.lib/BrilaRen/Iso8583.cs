@@ -123,7 +123,6 @@ namespace BrilaRen
                 
                 var s = 0;
 		          byte[] data;
-		          string hexstr;
 		          if (asciHex.Contains(" "))
 		          {
 		              var strArr = asciHex.Split(' ');
@@ -134,13 +133,10 @@ namespace BrilaRen
 		          else
 		          {
 		              var hlength = asciHex.Trim().Length;
-		              var strs2 = new string[hlength/2];
-		              data = new byte[strs2.Length];
+		              data = new byte[hlength/2];
 		              for (var i = 0; s < hlength; s += 2, i++)
 		              {
-		                  hexstr = asciHex.Substring(s, 2);
-		                  strs2[i] = hexstr;
-		                  data[i] = Convert.ToByte(hexstr, 16);
+		                  data[i] = Convert.ToByte(asciHex.Substring(s, 2), 16);
 		              }
 		          }
 
@@ -651,11 +647,9 @@ namespace BrilaRen
 		  {
 		    var result = new StringBuilder();
 
-			 char _c;
 			 for (var i = 0; i < hex.Length; i++)
 			 {
-				 _c = hex[i];
-				 result.Append(HexCharacterToBinary[Char.ToLower(_c)]);
+				 result.Append(HexCharacterToBinary[Char.ToLower(hex[i])]);
 			 }
 		    return result.ToString();
 		  }
